@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using System.ComponentModel;
 
 using ESRI.ArcGIS.ArcMapUI;
+using ESRI.ArcGIS.Framework;
 using ESRI.ArcGIS.DataSourcesFile;
 using ESRI.ArcGIS.Geoprocessor;
 using ESRI.ArcGIS.SpatialAnalystTools;
