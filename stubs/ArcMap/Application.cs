@@ -112,11 +112,25 @@ namespace ArcMap
             }
         }
 
+        private static readonly HashSet<string> AddInFolders = new HashSet<string>();
+
+        /// <summary>What an add-in needs, of whatever version, is taken from the add-in's folder.</summary>
+        private static Assembly ResolveFromAddInFolders(object sender, ResolveEventArgs e)
+        {
+            string file = new AssemblyName(e.Name).Name + ".dll";
+            var path = AddInFolders.Select(folder => Path.Combine(folder, file)).FirstOrDefault(File.Exists);
+            return path == null ? null : Assembly.LoadFrom(path);
+        }
+
         private static object Create(string clsid)
         {
             using (var server = Registry.ClassesRoot.OpenSubKey(@"CLSID\" + clsid + @"\InprocServer32"))
             {
-                var assembly = Assembly.LoadFrom((string)server.GetValue("CodeBase"));
+                string codeBase = (string)server.GetValue("CodeBase");
+                if (AddInFolders.Count == 0)
+                    AppDomain.CurrentDomain.AssemblyResolve += ResolveFromAddInFolders;
+                AddInFolders.Add(Path.GetDirectoryName(codeBase));
+                var assembly = Assembly.LoadFrom(codeBase);
                 return Activator.CreateInstance(assembly.GetType((string)server.GetValue("Class"), true));
             }
         }

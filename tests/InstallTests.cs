@@ -1,0 +1,54 @@
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using ArcMap;
+using ESRI.ArcGIS.ADF.BaseClasses;
+using Microsoft.Win32;
+using Xunit;
+
+namespace Koner.Tests
+{
+    public class InstallTests
+    {
+        private const string ArcGISKey = @"HKEY_LOCAL_MACHINE\SOFTWARE\Wow6432Node\ESRI\ArcGIS";
+
+        private static void RunInstaller(string argument)
+        {
+            string folder = System.AppDomain.CurrentDomain.BaseDirectory;
+            using (var installer = Process.Start(new ProcessStartInfo(Path.Combine(folder, "InstallKoner.exe"), argument) { UseShellExecute = false }))
+                Assert.True(installer.WaitForExit(60000));
+        }
+
+        [Fact]
+        public void InstallRegistersTheAddInForArcMapAndUninstallRemovesIt()
+        {
+            string root = Path.GetFullPath(Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", ".."));
+            object before = Registry.GetValue(ArcGISKey, "InstallDir", null);
+            Registry.SetValue(ArcGISKey, "InstallDir", Path.Combine(root, "stubs", "ESRIRegAsm") + "/");
+            try
+            {
+                RunInstaller("I");
+                using (var place = new Workplace())
+                {
+                    var app = place.Open();
+                    Assert.Equal("KonektivitaExt", app.StartExtensions().Single().Name);
+                    var toolbar = app.CreateToolbars().Single();
+                    Assert.Equal("Konektivita", toolbar.Key.Caption);
+                    Assert.Equal(new[] { "Konektivita", "Návrh opatření", "Nastavení" }, toolbar.Value.Select(i => i.Key.Caption));
+                    Assert.Equal(new[] { true, false, true }, toolbar.Value.Select(i => i.Value));
+                }
+
+                RunInstaller("U");
+                Assert.Null(Registry.ClassesRoot.OpenSubKey("VeldadexB.Konektivita"));
+                var empty = new ArcMapApplication("map.mxd", new string[0]);
+                Assert.Empty(empty.StartExtensions());
+                Assert.Empty(empty.CreateToolbars());
+            }
+            finally
+            {
+                if (before != null)
+                    Registry.SetValue(ArcGISKey, "InstallDir", before);
+            }
+        }
+    }
+}
