@@ -15,6 +15,7 @@ using ESRI.ArcGIS.Geoprocessor;
 using ESRI.ArcGIS.SpatialAnalystTools;
 using ESRI.ArcGIS.SystemUI;
 using System;
+using System.Globalization;
 using System.Text;
 using System.Windows.Forms;
 using System.Linq;
@@ -416,9 +417,9 @@ namespace VeldadexB
                 IRasterDataset pRasterDataset = GetRasterDatasetByPath(nazevRastru);
                 IRaster rasterInput1 = pRasterDataset.CreateDefaultRaster();
                 pRasterModel.BindRaster(rasterInput1, "SR");
-                // The factor is written with the current culture's ToString, so a comma decimal
-                // separator would end up inside the map-algebra script.
-                string script = string.Format("[out] = [SR] * {0}", exp);
+                // Invariant culture keeps a dot as the decimal separator inside the map-algebra
+                // script, whatever the user's locale.
+                string script = string.Format(CultureInfo.InvariantCulture, "[out] = [SR] * {0}", exp);
                 pRasterModel.Script = script;
                 pRasterModel.Execute();
                 IRaster rasterOutput = pRasterModel.get_BoundRaster("out");
@@ -734,7 +735,7 @@ namespace VeldadexB
                 // Per-patch term e^(-Alfa * d / 1000) * (area / 10000)^B, with distance in map
                 // units/1000. For d = 1000, Alfa 1.5, area 20000, B 0.3: e^-1.5 ≈ 0.223 times
                 // 2^0.3 ≈ 1.231 gives ≈ 0.275.
-                sbScript.Append(string.Format(@"[out] = Pow({0} , (-1) * {1} * [obr] / 1000) * Pow({2} / 10000, {3})", Math.E, Alfa, plocha, B));
+                sbScript.Append(string.Format(CultureInfo.InvariantCulture, @"[out] = Pow({0} , (-1) * {1} * [obr] / 1000) * Pow({2} / 10000, {3})", Math.E, Alfa, plocha, B));
                 pRasterModel.Script = sbScript.ToString();
                 pRasterModel.Execute();
                 IRaster rasterOutputSum = pRasterModel.get_BoundRaster("out");

@@ -178,7 +178,7 @@ namespace ESRI.ArcGIS.DataSourcesFile
         internal ShapefileFeature Add(object[] values)
         {
             var feature = new ShapefileFeature(this, values) { OID = m_nextOid++ };
-            int oid = AllFields.FindField("FID");
+            int oid = FieldList.FindIndex(f => f.Type == esriFieldType.esriFieldTypeOID);
             if (oid >= 0)
                 values[oid] = feature.OID;
             Features.Add(feature);
