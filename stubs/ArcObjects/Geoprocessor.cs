@@ -133,5 +133,13 @@ namespace ESRI.ArcGIS.Geoprocessor
     public abstract class GPTool : IGPProcess
     {
         internal abstract string Run(Geoprocessor gp);
+
+        /// <summary>Writes the raster where the output parameter says; gives its path.</summary>
+        internal static string Written(Geoprocessor gp, Raster raster, object output)
+        {
+            string path = gp.PathOf(output);
+            raster.Write(path);
+            return path;
+        }
     }
 }

@@ -147,9 +147,7 @@ namespace ESRI.ArcGIS.SpatialAnalystTools
                 var centre = Spatial.Center(grid, i);
                 grid.Data[i] = inside.Intersects(centre) ? 0f : (float)facets.Distance(centre);
             }
-            string path = gp.PathOf(out_distance_raster);
-            grid.Write(path);
-            return path;
+            return Written(gp, grid, out_distance_raster);
         }
     }
 
@@ -210,9 +208,7 @@ namespace ESRI.ArcGIS.SpatialAnalystTools
             }
             for (int i = 0; i < n; i++)
                 grid.Data[i] = double.IsInfinity(distance[i]) ? float.NaN : (float)distance[i];
-            string path = gp.PathOf(out_distance_raster);
-            grid.Write(path);
-            return path;
+            return Written(gp, grid, out_distance_raster);
         }
     }
 
@@ -230,9 +226,7 @@ namespace ESRI.ArcGIS.SpatialAnalystTools
             var grid = (a as Raster ?? b as Raster ?? throw new ArgumentException("Plus needs a raster")).Like();
             for (int i = 0; i < grid.Data.Length; i++)
                 grid.Data[i] = (float)(Value(a, i) + Value(b, i));
-            string path = gp.PathOf(out_raster);
-            grid.Write(path);
-            return path;
+            return Written(gp, grid, out_raster);
         }
 
         private static object Operand(Geoprocessor.Geoprocessor gp, object value)
@@ -321,9 +315,7 @@ namespace ESRI.ArcGIS.SpatialAnalystTools
                 float v = input.Data[i];
                 output.Data[i] = float.IsNaN(v) ? float.NaN : conditions.All(c => c(v)) ? 1f : 0f;
             }
-            string path = gp.PathOf(out_raster);
-            output.Write(path);
-            return path;
+            return Written(gp, output, out_raster);
         }
     }
 }
