@@ -196,6 +196,7 @@ namespace ESRI.ArcGIS.DataSourcesFile
         internal void Save()
         {
             var dbfFields = FieldList.Where(IsAttribute).ToList();
+            var indexes = dbfFields.Select(f => FieldList.IndexOf(f)).ToArray();
             var fields = dbfFields.Select(ToDbf).ToList();
             if (fields.Count == 0)
                 fields.Add(new DbfNumericInt32Field("Id"));
@@ -207,7 +208,7 @@ namespace ESRI.ArcGIS.DataSourcesFile
                 {
                     writer.Geometry = ((GeometryClass)feature.Values[shape]).Value;
                     for (int i = 0; i < dbfFields.Count; i++)
-                        writer.Fields[i].Value = ToDbfValue(dbfFields[i], feature.Values[FieldList.IndexOf(dbfFields[i])]);
+                        writer.Fields[i].Value = ToDbfValue(dbfFields[i], feature.Values[indexes[i]]);
                     writer.Write();
                 }
             }
