@@ -10,21 +10,34 @@ namespace Koner.Tests
 {
     public class InstallTests
     {
-        private const string ArcGISKey = @"HKEY_LOCAL_MACHINE\SOFTWARE\Wow6432Node\ESRI\ArcGIS";
+        private const string ArcGISKey = @"SOFTWARE\Wow6432Node\ESRI\ArcGIS";
+
+        /// <summary>Writes InstallDir at once, so that the installer's own process finds it.</summary>
+        private static void SetInstallDir(object value)
+        {
+            using (var key = Registry.LocalMachine.CreateSubKey(ArcGISKey))
+            {
+                key.SetValue("InstallDir", value);
+                key.Flush();
+            }
+        }
 
         private static void RunInstaller(string argument)
         {
             string folder = System.AppDomain.CurrentDomain.BaseDirectory;
             using (var installer = Process.Start(new ProcessStartInfo(Path.Combine(folder, "InstallKoner.exe"), argument) { UseShellExecute = false }))
+            {
                 Assert.True(installer.WaitForExit(60000));
+                Assert.Equal(0, installer.ExitCode);
+            }
         }
 
         [Fact]
         public void InstallRegistersTheAddInForArcMapAndUninstallRemovesIt()
         {
             string root = Path.GetFullPath(Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", ".."));
-            object before = Registry.GetValue(ArcGISKey, "InstallDir", null);
-            Registry.SetValue(ArcGISKey, "InstallDir", Path.Combine(root, "stubs", "ESRIRegAsm") + "/");
+            object before = Registry.GetValue(@"HKEY_LOCAL_MACHINE\" + ArcGISKey, "InstallDir", null);
+            SetInstallDir(Path.Combine(root, "stubs", "ESRIRegAsm") + "/");
             try
             {
                 RunInstaller("I");
@@ -47,7 +60,7 @@ namespace Koner.Tests
             finally
             {
                 if (before != null)
-                    Registry.SetValue(ArcGISKey, "InstallDir", before);
+                    SetInstallDir(before);
             }
         }
     }
