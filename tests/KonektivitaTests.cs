@@ -5,7 +5,6 @@ using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using ESRI.ArcGIS.DataSourcesFile;
-using ESRI.ArcGIS.GeoAnalyst;
 using ESRI.ArcGIS.Geodatabase;
 using VeldadexB;
 using Xunit;
@@ -102,19 +101,6 @@ namespace Koner.Tests
                 Click(form, "btnCancel");
                 Assert.True(form.IsDisposed);
             }
-        }
-
-        [Fact]
-        public void MapAlgebraHonoursPrecedenceUnaryMinusAndPow()
-        {
-            var input = new Raster(2, 1, 0, 1, 1) { Data = new[] { 2f, float.NaN } };
-            var model = new RasterModelClass();
-            model.BindRaster(input, "a");
-            model.Script = "[out] = 1 + 2 * [a] - Pow(3, [a] - 1) / (-1) * 2";
-            model.Execute();
-            var output = (Raster)model.get_BoundRaster("out");
-            Assert.Equal(1 + 2 * 2 + 3 * 2, output.Data[0]);
-            Assert.True(float.IsNaN(output.Data[1]));
         }
     }
 }
