@@ -33,6 +33,27 @@ namespace Koner.Tests
         }
 
         [Fact]
+        public void InstallEndsWhenTheRegistrationToolOutlastsTheTimeout()
+        {
+            string slow = Path.Combine(Path.GetTempPath(), "KonerSlowRegAsm");
+            string tool = Path.Combine(slow, "bin", "ESRIRegAsm.exe");
+            Directory.CreateDirectory(Path.GetDirectoryName(tool));
+            File.WriteAllText(tool, "#!/bin/sh\nsleep 11\n");
+            Process.Start("chmod", "+x " + tool).WaitForExit();
+            object before = Registry.GetValue(@"HKEY_LOCAL_MACHINE\" + ArcGISKey, "InstallDir", null);
+            SetInstallDir(slow + "/");
+            try
+            {
+                RunInstaller("I");
+            }
+            finally
+            {
+                if (before != null)
+                    SetInstallDir(before);
+            }
+        }
+
+        [Fact]
         public void InstallRegistersTheAddInForArcMapAndUninstallRemovesIt()
         {
             string root = Path.GetFullPath(Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", ".."));

@@ -7,7 +7,7 @@ using System.Reflection;
 namespace InstallKoner {
     class Program {
         static void Main(string[] args) {
-            if (args[0] == "I") {
+            if (args.Length > 0 && args[0] == "I") {
                 Install();
                 return;
             }
@@ -82,8 +82,7 @@ namespace InstallKoner {
             psi.ErrorDialog = true;
             psi.Verb = "runas";
             Process p = Process.Start(psi);
-            p.WaitForExit(Timeout);
-            int ExitCode = p.ExitCode;
+            int ExitCode = p.WaitForExit(Timeout) ? p.ExitCode : -1;
             p.Close();
             return ExitCode;
         }
