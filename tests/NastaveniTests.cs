@@ -28,6 +28,12 @@ namespace Koner.Tests
                 Assert.Equal(10, Helper.Rozliseni);
                 Assert.Equal(2000, Helper.OblastVlivu);
                 Assert.Equal(1.0, Helper.Alfa);
+
+                // The listed values are written with a decimal comma, whatever the user's locale.
+                Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
+                alfa.SelectedItem = "1,5";
+                Thread.CurrentThread.CurrentCulture = new CultureInfo("cs-CZ");
+                Assert.Equal(1.5, Helper.Alfa);
             }
         }
     }

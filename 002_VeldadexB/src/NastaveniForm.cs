@@ -37,7 +37,7 @@ namespace VeldadexB
 
     private void cmbAlfa_SelectedIndexChanged(object sender, EventArgs e)
     {
-      Helper.Alfa = Convert.ToDouble(cmbAlfa.Text);
+      Helper.Alfa = Convert.ToDouble(cmbAlfa.Text, new System.Globalization.CultureInfo("cs-CZ"));
     }
 
     private void txRozliseni_TextChanged(object sender, EventArgs e)
