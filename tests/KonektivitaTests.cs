@@ -78,6 +78,12 @@ namespace Koner.Tests
 
                 // Least cost over cells of cost 2: 3 straight steps from P1; 4 diagonal and 5 straight from P2.
                 Computed("Nejmenší cena", "cost.tif", 2 * 3 * 5, 2 * (4 * 5 * Math.Sqrt(2) + 5 * 5), place);
+
+                // Patch Ids past 32767 fit the 32-bit Id field of the one-patch source.
+                var patches = (ShapefileClass)((ESRI.ArcGIS.Carto.IFeatureLayer)Helper.GetLayerByName("areaZP")).FeatureClass;
+                patches.Features.ForEach(f => f.set_Value(patches.Fields.FindField("Id"), 40000));
+                var area = (ESRI.ArcGIS.Carto.IFeatureLayer)Helper.GetLayerByName("areaOV");
+                Assert.NotNull(Helper.RastrKonektivity(area, patches, new ESRI.ArcGIS.SpatialAnalystTools.EucDistance(), null, place["Konekt"], Helper.WorkingFolder));
             }
         }
 

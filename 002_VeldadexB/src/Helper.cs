@@ -366,9 +366,7 @@ namespace VeldadexB
                     if (shapeArea > res2)
                     {
                         int indexId = iFeature.Fields.FindField("Id");
-                        // Convert.ToInt16 throws OverflowException for Id values outside
-                        // -32768..32767.
-                        int valId = Convert.ToInt16(iFeature.get_Value(indexId));
+                        int valId = Convert.ToInt32(iFeature.get_Value(indexId));
                         fb.set_Value(pFeatureClass.Fields.FindField("Id"), valId);
                         pF.InsertFeature(fb);
                         pF.Flush();
