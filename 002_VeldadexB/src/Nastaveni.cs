@@ -122,6 +122,7 @@ namespace VeldadexB
                 // The wrapper carrying the application is passed as the dialog owner. The dialog
                 // therefore stays modal to the host window.
                 f.ShowDialog(new ArcMapWrapper() { Application = m_application });
+                f.Dispose();
             }
             catch (Exception ex)
             {

@@ -123,6 +123,7 @@ namespace VeldadexB
         // Any exception from building or showing the form is caught and displayed instead of
         // reaching the host.
         f.ShowDialog(new ArcMapWrapper(){Application = m_application});
+        f.Dispose();
       }
       catch(Exception ex)
       {

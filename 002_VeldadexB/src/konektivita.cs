@@ -103,6 +103,7 @@ namespace VeldadexB
                 // window.
                 ArcMapWrapper wrap = new ArcMapWrapper() { Application = m_application };  //wrapper to pass to the form
                 f.ShowDialog( wrap );
+                f.Dispose();
             }
             catch (Exception e1)
             {
