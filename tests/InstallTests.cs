@@ -22,6 +22,22 @@ namespace Koner.Tests
             }
         }
 
+        /// <summary>Runs with InstallDir pointing at the folder, then puts the old value back.</summary>
+        private static void WithInstallDir(string folder, System.Action run)
+        {
+            object before = Registry.GetValue(@"HKEY_LOCAL_MACHINE\" + ArcGISKey, "InstallDir", null);
+            SetInstallDir(folder);
+            try
+            {
+                run();
+            }
+            finally
+            {
+                if (before != null)
+                    SetInstallDir(before);
+            }
+        }
+
         private static void RunInstaller(string argument)
         {
             string folder = System.AppDomain.CurrentDomain.BaseDirectory;
@@ -40,26 +56,14 @@ namespace Koner.Tests
             Directory.CreateDirectory(Path.GetDirectoryName(tool));
             File.WriteAllText(tool, "#!/bin/sh\nsleep 11\n");
             Process.Start("chmod", "+x " + tool).WaitForExit();
-            object before = Registry.GetValue(@"HKEY_LOCAL_MACHINE\" + ArcGISKey, "InstallDir", null);
-            SetInstallDir(slow + "/");
-            try
-            {
-                RunInstaller("I");
-            }
-            finally
-            {
-                if (before != null)
-                    SetInstallDir(before);
-            }
+            WithInstallDir(slow + "/", () => RunInstaller("I"));
         }
 
         [Fact]
         public void InstallRegistersTheAddInForArcMapAndUninstallRemovesIt()
         {
             string root = Path.GetFullPath(Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", ".."));
-            object before = Registry.GetValue(@"HKEY_LOCAL_MACHINE\" + ArcGISKey, "InstallDir", null);
-            SetInstallDir(Path.Combine(root, "stubs", "ESRIRegAsm") + "/");
-            try
+            WithInstallDir(Path.Combine(root, "stubs", "ESRIRegAsm") + "/", () =>
             {
                 RunInstaller("I");
                 using (var place = new Workplace())
@@ -77,12 +81,7 @@ namespace Koner.Tests
                 var empty = new ArcMapApplication("map.mxd", new string[0]);
                 Assert.Empty(empty.StartExtensions());
                 Assert.Empty(empty.CreateToolbars());
-            }
-            finally
-            {
-                if (before != null)
-                    SetInstallDir(before);
-            }
+            });
         }
     }
 }
