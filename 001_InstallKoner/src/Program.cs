@@ -17,11 +17,11 @@ namespace InstallKoner {
 
         private static void Uninstall() {
 
-            bool IS64 = IntPtr.Size == 8 ? true : false;
+            bool IS64 = IntPtr.Size == 8;
             string path = null;
             String installpath = null;
 
-            if (IS64 == true) {
+            if (IS64) {
                 RegistryKey ourKey = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Wow6432Node\ESRI\ArcGIS");
                 installpath = ourKey.GetValue("InstallDir").ToString();
                 ourKey.Close();
@@ -37,20 +37,20 @@ namespace InstallKoner {
             strEntryPoint = Path.GetDirectoryName(strEntryPoint) + @"\";
 
             foreach (string dllName in new string[] { "VeldadexB.dll" }) {
-                string RNdll = strEntryPoint + dllName;
+                string dllPath = strEntryPoint + dllName;
                 string parameterString = " /p:Desktop /u /s";
-                string arguments = " \"" + RNdll + "\"" + parameterString;
+                string arguments = " \"" + dllPath + "\"" + parameterString;
                 ExecuteCommand(path, arguments, 10000);
             }
         }
 
         private static void Install() {
 
-            bool IS64 = IntPtr.Size == 8 ? true : false;
+            bool IS64 = IntPtr.Size == 8;
             string path = null;
             String installpath = null;
 
-            if (IS64 == true) {
+            if (IS64) {
                 RegistryKey ourKey = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Wow6432Node\ESRI\ArcGIS");
                 installpath = ourKey.GetValue("InstallDir").ToString();
                 ourKey.Close();
@@ -67,9 +67,9 @@ namespace InstallKoner {
             strEntryPoint = Path.GetDirectoryName(strEntryPoint) + @"\";
 
             foreach (string dllName in new string[] { "VeldadexB.dll" }) {
-                string RNdll = strEntryPoint + dllName;
+                string dllPath = strEntryPoint + dllName;
                 string parameterString = " /p:Desktop /s";
-                string arguments = " \"" + RNdll + "\"" + parameterString;
+                string arguments = " \"" + dllPath + "\"" + parameterString;
                 ExecuteCommand(path, arguments, 10000);
             }
         }
