@@ -19,7 +19,7 @@ namespace VeldadexB
 
       cmbAlfa.Text = Helper.Alfa.ToString();
       txRozliseni.Text = Helper.Rozliseni.ToString();
-      txOblastVlivu.Text = txOblastVlivu.Text = Helper.OblastVlivu.ToString();
+      txOblastVlivu.Text = Helper.OblastVlivu.ToString();
     }
 
     private void btnSelectWorkingFolder_Click(object sender, EventArgs e)
