@@ -126,8 +126,7 @@ namespace VeldadexB
             // host's extension dialog.
             if(m_enableState == esriExtensionState.esriESUnavailable)
               throw new COMException("Cannot enable extension");
-            esriExtensionState enableState = StateCheck(requestEnable: true);
-            m_enableState = enableState;
+            m_enableState = StateCheck(requestEnable: true);
             break;
           // An unset state (0) is handled the same as an explicit disable.
           case 0:
