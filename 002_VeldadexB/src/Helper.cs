@@ -71,11 +71,11 @@ namespace VeldadexB
         internal static string GetActiveDocumentPath(string adr = "")
         {
             string sdi = string.Empty;
-            ITemplates mxDoc = Application.Templates;
+            ITemplates pTemplates = Application.Templates;
 
             // Takes the last loaded template path; its folder is used as the base, and the
             // optional subfolder is created if it is missing.
-            string path = mxDoc[mxDoc.Count - 1];
+            string path = pTemplates[pTemplates.Count - 1];
             sdi = System.IO.Path.GetDirectoryName(path);
 
             if (!string.IsNullOrEmpty(adr))
@@ -171,8 +171,8 @@ namespace VeldadexB
         {
             IQueryFilter pQueryFilter = new QueryFilterClass();
             pQueryFilter.WhereClause = sQuery;
-            IFeatureSelection applicableFeatureLayer = pFeatureLayer as IFeatureSelection;
-            applicableFeatureLayer.SelectFeatures(pQueryFilter, esriSelectionResultEnum.esriSelectionResultNew, false);
+            IFeatureSelection pFeatureSelection = pFeatureLayer as IFeatureSelection;
+            pFeatureSelection.SelectFeatures(pQueryFilter, esriSelectionResultEnum.esriSelectionResultNew, false);
         }
 
 
@@ -215,16 +215,16 @@ namespace VeldadexB
             {
                 Geoprocessor GP = new Geoprocessor();
                 GP.SetEnvironmentValue("workspace", pathDir);
-                IGpEnumList ELRasters = GP.ListFeatureClasses("*",  "All", "");
-                string RastrToDelet = ELRasters.Next();
+                IGpEnumList ELFeatureClasses = GP.ListFeatureClasses("*",  "All", "");
+                string FeatureClassToDelete = ELFeatureClasses.Next();
                     Delete pDeleteTool = new Delete();
 
                 // Next() returns an empty string when the list is done, which ends the loop.
-                while (RastrToDelet != "")
+                while (FeatureClassToDelete != "")
                 {
-                    pDeleteTool.in_data = RastrToDelet;
+                    pDeleteTool.in_data = FeatureClassToDelete;
                     GP.Execute(pDeleteTool, null);
-                    RastrToDelet = ELRasters.Next();
+                    FeatureClassToDelete = ELFeatureClasses.Next();
 
 
                 }
@@ -372,10 +372,10 @@ namespace VeldadexB
                         pF.Flush();
 
                         nameSavedFile = VytvorJmenoSouboru(SpecDir, i2,"", genid);
-                        var prohlditK = ComputeDistance(spatialTool, pRPrice, nameSavedFile, pFeatureClass, el, Rozliseni);
+                        var spocitano = ComputeDistance(spatialTool, pRPrice, nameSavedFile, pFeatureClass, el, Rozliseni);
                         // i2 advances only on success, so the running-sum files Sj1, Sj2, … stay
                         // consecutive even when a patch is skipped.
-                        if (prohlditK)
+                        if (spocitano)
                         {
                             ZiskejDilciSoucet(SpecDir, nameSavedFile, shapeArea, i2);
                             i2++;
