@@ -189,8 +189,7 @@ namespace VeldadexB
 
                 Clip.in_features = pFLInput;
                 Clip.clip_features = pFLMaska;
-                string outputPath = orezanySoubor;
-                Clip.out_feature_class = outputPath;                
+                Clip.out_feature_class = orezanySoubor;                
                 gp.Execute(Clip, null);
             }
             catch (Exception ex)
@@ -327,7 +326,7 @@ namespace VeldadexB
 
             string nameSavedFile;
             int i2 = 1;
-            IRasterModel pRasterModel = new RasterModelClass();
+            IRasterModel pRasterModel;
             try
             {
                 //Start editing and start edit operation
@@ -472,8 +471,7 @@ namespace VeldadexB
                 ISaveAs2 pSaveAs2 = raster as ISaveAs2;
 
                 // The output is always written as TIFF, in the folder of the given path.
-                var result = pSaveAs2.SaveAs(cesta, pWorkspace, "TIFF") as IRasterDataset;
-                return result;
+                return pSaveAs2.SaveAs(cesta, pWorkspace, "TIFF") as IRasterDataset;
             }
             catch (Exception e)
             {
@@ -535,10 +533,10 @@ namespace VeldadexB
         public static IFeatureClass CreateFC(string featureClassName, IFeatureWorkspace featureWorkspace, esriGeometryType geoType, string name, esriFieldType type)
         {
             //Create the fields
-            IFields pFields = new Fields() as IFields;
+            IFields pFields = new Fields();
             IFieldsEdit pFieldsEdit = pFields as IFieldsEdit;
 
-            IField pOIDField = new ESRI.ArcGIS.Geodatabase.Field() as IField;
+            IField pOIDField = new ESRI.ArcGIS.Geodatabase.Field();
             IFieldEdit pOIDFieldEdit = pOIDField as IFieldEdit;
             pOIDFieldEdit.Name_2 = "OID";
             pOIDFieldEdit.Type_2 = esriFieldType.esriFieldTypeOID;
@@ -546,20 +544,18 @@ namespace VeldadexB
 
             //Shape field
 
-            IGeometryDef pGeoDef = new GeometryDef() as IGeometryDef;
+            IGeometryDef pGeoDef = new GeometryDef();
             IGeometryDefEdit pGeoDefEdit = pGeoDef as IGeometryDefEdit;
             // featuerclass type
             pGeoDefEdit.GeometryType_2 = geoType;
-            ISpatialReferenceFactory pSRF = new SpatialReferenceEnvironment() as ISpatialReferenceFactory;
+            ISpatialReferenceFactory pSRF = new SpatialReferenceEnvironment();
             // The fields are bound to projection WKID 5514, whatever the source data's coordinate
             // system.
             ISpatialReference pSRPC = pSRF.CreateProjectedCoordinateSystem(5514);
             //Resolution and tolerance
-            ISpatialReferenceResolution pSRResolution = default(ISpatialReferenceResolution);
-            pSRResolution = pSRPC as ISpatialReferenceResolution;
+            ISpatialReferenceResolution pSRResolution = pSRPC as ISpatialReferenceResolution;
             pSRResolution.ConstructFromHorizon();
-            ISpatialReferenceTolerance pSpatialReferenceTolerance;
-            pSpatialReferenceTolerance = pSRPC as ISpatialReferenceTolerance;
+            ISpatialReferenceTolerance pSpatialReferenceTolerance = pSRPC as ISpatialReferenceTolerance;
             pSpatialReferenceTolerance.SetDefaultXYTolerance();
 
             pGeoDefEdit.SpatialReference_2 = pSRPC;
@@ -626,8 +622,7 @@ namespace VeldadexB
         {
             // Name pattern "<dir>\<populace><predpona><i>.tif", for example populace 0, "Sj", 3
             // gives "0Sj3.tif".
-            string res = string.Format("{0}\\{1}{2}{3}.tif", SpecDir, populace, predpona, i);
-            return res;
+            return string.Format("{0}\\{1}{2}{3}.tif", SpecDir, populace, predpona, i);
         }
 
 
@@ -720,14 +715,9 @@ namespace VeldadexB
                 // then deleted, so only the newest Sj file remains.
                 bool prvniPruchod = idFragmentu == 1;
 
-                IRasterDataset rasterDataset;
-                IRaster rasterInput1;
-                IRasterModel pRasterModel;
-
-
-                rasterDataset = GetRasterDatasetByPath(souborVzdalenosti);
-                rasterInput1 = rasterDataset.CreateDefaultRaster();
-                pRasterModel = new RasterModelClass();
+                IRasterDataset rasterDataset = GetRasterDatasetByPath(souborVzdalenosti);
+                IRaster rasterInput1 = rasterDataset.CreateDefaultRaster();
+                IRasterModel pRasterModel = new RasterModelClass();
                 pRasterModel.BindRaster(rasterInput1, "obr");
                 StringBuilder sbScript = new StringBuilder();
                 // Per-patch term e^(-Alfa * d / 1000) * (area / 10000)^B, with distance in map
@@ -773,8 +763,7 @@ namespace VeldadexB
         {
             // Only turns a comma separator into a dot; digit grouping or exponent forms from the
             // current culture are left unchanged.
-            string result = left.ToString().Replace(",", ".");
-            return result;
+            return left.ToString().Replace(",", ".");
         }
 
 
