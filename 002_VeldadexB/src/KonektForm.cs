@@ -467,7 +467,7 @@ namespace VeldadexB
 
 
             // Read before editing; -1 if adding the field failed, in which case set_Value fails.
-            int idxStshGenu = pSourceFC.Fields.FindField("Si");
+            int idxSi = pSourceFC.Fields.FindField("Si");
             pWorkspaceEdit.StartEditing(true);
             pWorkspaceEdit.StartEditOperation();
 
@@ -492,7 +492,7 @@ namespace VeldadexB
 
                 Si = Math.Pow(HabitatArea / (10000), Helper.C) * Si;
 
-                pFeat.set_Value(idxStshGenu, Si);
+                pFeat.set_Value(idxSi, Si);
                 pFeat.Store();
                 pFeat = pCur.NextFeature();
 
