@@ -216,7 +216,7 @@ namespace VeldadexB
         {
             IMxDocument pDoc = Helper.Application.Document as IMxDocument;
             IMap pMap = pDoc.FocusMap;
-            IEnumLayer pLayers = pMap.get_Layers(default(UID), true);
+            IEnumLayer pLayers = pMap.get_Layers(null, true);
             ILayer pLayer = pLayers.Next();
 
             while (pLayer != null)
@@ -319,9 +319,9 @@ namespace VeldadexB
                 // Dividing by poměr^0.2 lowers the threshold as the area grows. With area 10000 m²
                 // and resolution 10, poměr is 100, 100^0.2 ≈ 2.51, so a minimum of 20 gives about
                 // 7.96.
-                double poměrMocDeltaStava = Math.Pow(poměr, deltaS);
+                double poměrMocDeltaS = Math.Pow(poměr, deltaS);
 
-                double minRoz = minSRi / poměrMocDeltaStava;
+                double minRoz = minSRi / poměrMocDeltaS;
 
                 lblMinSRi.Text = string.Format("Min SRi:{0:0.00}", minSRi);
                 lblMinRoz.Text = string.Format("Min SRi Navrh:{0:0.00}", minRoz);
