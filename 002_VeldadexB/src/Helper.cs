@@ -326,7 +326,6 @@ namespace VeldadexB
 
             string nameSavedFile;
             int i2 = 1;
-            IRasterModel pRasterModel;
             try
             {
                 //Start editing and start edit operation
@@ -404,7 +403,7 @@ namespace VeldadexB
             {
                 Info("Dopočet rastrové konektivity.");
 
-                pRasterModel = new RasterModelClass();
+                IRasterModel pRasterModel = new RasterModelClass();
                 // Cell-size factor (cellArea / 10000)^C: with Rozliseni 5 and C 0.2, (25 /
                 // 10000)^0.2 = 0.0025^0.2 ≈ 0.30.
                 double exp = Math.Pow(Math.Pow(Rozliseni, 2) / 10000, C);
